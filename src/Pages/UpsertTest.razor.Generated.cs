@@ -121,7 +121,6 @@ using TestRecorder.Shared.Messages;
 #nullable disable
 #nullable restore
 #line 19 "D:\Work\TestRecorder\TestRecorder\TestRecorder.Web\_Imports.razor"
-using TestRecorder.Shared.Constants;
 
 #line default
 #line hidden
