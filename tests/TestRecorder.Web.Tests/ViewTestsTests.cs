@@ -18,8 +18,11 @@ public class ViewTestsTests : StandInContext
         }
 
         var page = Render<ViewTests>();
-        page.WaitForAssertion(() => Assert.Equal(10, page.FindAll("tbody tr").Count));
-        Assert.Contains("12", page.Find(".summary").TextContent);
+        page.WaitForAssertion(() =>
+        {
+            Assert.Equal(10, page.FindAll("tbody tr").Count);
+            Assert.Contains("12", page.Find(".summary").TextContent);
+        });
 
         page.FindAll("th button.col-title")[1].Click();
         page.WaitForAssertion(() => Assert.Equal(
