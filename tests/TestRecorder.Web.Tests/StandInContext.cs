@@ -1,4 +1,5 @@
 using Bunit;
+using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Mvc.Testing;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
@@ -17,6 +18,8 @@ public abstract class StandInContext : BunitContext
 
     protected HttpClient Http { get; }
 
+    protected NavigationManager Navigation => Services.GetRequiredService<NavigationManager>();
+
     protected StandInContext()
     {
         Http = backend.CreateClient();
@@ -26,6 +29,17 @@ public abstract class StandInContext : BunitContext
         Services.AddScoped<IApiService, ApiService>();
         Services.AddRadzenComponents();
         JSInterop.Mode = JSRuntimeMode.Loose;
+        // The backends of tests that run side by side share two cores.
+        DefaultWaitTimeout = TimeSpan.FromSeconds(10);
+    }
+
+    /// <summary>
+    /// Renders the whole client, its router and layout, at the given address.
+    /// </summary>
+    protected IRenderedComponent<App> RenderAt(string uri)
+    {
+        Navigation.NavigateTo(uri);
+        return Render<App>();
     }
 
     protected override void Dispose(bool disposing)
