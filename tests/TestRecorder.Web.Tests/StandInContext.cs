@@ -1,9 +1,12 @@
+using System.Net.Http.Json;
+using AngleSharp.Dom;
 using Bunit;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Mvc.Testing;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Radzen;
+using TestRecorder.Shared.Messages;
 using TestRecorder.Web.Services;
 
 namespace TestRecorder.Web.Tests;
@@ -40,6 +43,32 @@ public abstract class StandInContext : BunitContext
     {
         Navigation.NavigateTo(uri);
         return Render<App>();
+    }
+
+    /// <summary>
+    /// Posts a message straight to the stand-in and returns what it stored.
+    /// </summary>
+    protected async Task<T> Save<T>(string call, T message)
+    {
+        var response = await Http.PostAsJsonAsync($"/api/{call}", message);
+        return (await response.Content.ReadFromJsonAsync<ResponseMessage<T>>())!.Data!;
+    }
+
+    protected async Task<T> Stored<T>(string call) =>
+        (await Http.GetFromJsonAsync<ResponseMessage<T>>($"/api/{call}"))!.Data!;
+
+    /// <summary>
+    /// The grid pads a page with empty rows, so its rows are counted by their Delete buttons.
+    /// </summary>
+    protected static List<IElement> DeleteButtons(IRenderedComponent<App> app) =>
+        app.FindAll("tbody button").Where(b => b.TextContent == "Delete").ToList();
+
+    protected static void DeleteFirstRowAnswering(IRenderedComponent<App> app, string question, string answer)
+    {
+        DeleteButtons(app)[0].Click();
+        app.WaitForAssertion(() => Assert.Contains(question, app.Markup));
+        app.FindAll(".rz-dialog button").First(b => b.TextContent.Trim() == answer).Click();
+        app.WaitForAssertion(() => Assert.DoesNotContain(question, app.Markup));
     }
 
     protected override void Dispose(bool disposing)

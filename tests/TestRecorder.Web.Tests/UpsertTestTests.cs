@@ -1,4 +1,3 @@
-using System.Net.Http.Json;
 using Bunit;
 using TestRecorder.Shared.Messages;
 
@@ -6,9 +5,6 @@ namespace TestRecorder.Web.Tests;
 
 public class UpsertTestTests : StandInContext
 {
-    private async Task<List<TestMessage>> StoredTests() =>
-        (await Http.GetFromJsonAsync<ResponseMessage<List<TestMessage>>>("/api/Test/GetAllTests"))!.Data!;
-
     [Fact]
     public async Task AddsTestWithTickedTargetsAfterItsChecksPass()
     {
@@ -22,7 +18,7 @@ public class UpsertTestTests : StandInContext
         app.Find("#description").Change("Boots the board");
         app.Find("form").Submit();
         app.WaitForAssertion(() => Assert.Contains("Please select target platform(s).", app.Markup));
-        Assert.Empty(await StoredTests());
+        Assert.Empty(await Stored<List<TestMessage>>("Test/GetAllTests"));
 
         app.Find("#chk-Juego").Change(true);
         app.Find("#chk-Clima").Change(true);
@@ -30,16 +26,14 @@ public class UpsertTestTests : StandInContext
 
         app.WaitForAssertion(() => Assert.Contains("Boot", app.Find("tbody").TextContent));
         Assert.EndsWith("/viewtests", Navigation.Uri);
-        var saved = Assert.Single(await StoredTests());
+        var saved = Assert.Single(await Stored<List<TestMessage>>("Test/GetAllTests"));
         Assert.Equal(["Juego", "Clima"], saved.SupportedTargets);
     }
 
     [Fact]
     public async Task EditReplacesTheTestItLoaded()
     {
-        await Http.PostAsJsonAsync("/api/Test/SaveTest",
-            new TestMessage { TestName = "Boot", Description = "old", SupportedTargets = ["Juego", "Clima"] });
-        var id = Assert.Single(await StoredTests()).TestID;
+        var id = (await Save("Test/SaveTest", new TestMessage { TestName = "Boot", Description = "old", SupportedTargets = ["Juego", "Clima"] })).TestID;
 
         var app = RenderAt("/viewtests");
         app.WaitForElement("tbody button").Click();
@@ -52,7 +46,7 @@ public class UpsertTestTests : StandInContext
         app.Find("form").Submit();
 
         app.WaitForAssertion(() => Assert.EndsWith("/viewtests", Navigation.Uri));
-        var saved = Assert.Single(await StoredTests());
+        var saved = Assert.Single(await Stored<List<TestMessage>>("Test/GetAllTests"));
         Assert.Equal((id, "new"), (saved.TestID, saved.Description));
     }
 }
