@@ -54,6 +54,13 @@ public abstract class StandInContext : BunitContext
         return (await response.Content.ReadFromJsonAsync<ResponseMessage<T>>())!.Data!;
     }
 
+    protected Task<TestResultMessage> SaveResult(TestMessage test, DateTime started, string runBy) =>
+        Save("TestResult/SaveTestResult", new TestResultMessage
+        {
+            TestID = test.TestID, TestName = test.TestName, StartedTimestamp = started, CompletedTimestamp = started,
+            TargetPlatform = "Juego", MeadowOSVersion = "1.0", TestRunBy = runBy, State = "Success", Output = ["ok"]
+        });
+
     protected async Task<T> Stored<T>(string call) =>
         (await Http.GetFromJsonAsync<ResponseMessage<T>>($"/api/{call}"))!.Data!;
 

@@ -57,11 +57,7 @@ public class UpsertTestResultTests : StandInContext
     public async Task EditReplacesTheResultItLoaded()
     {
         var test = await Save("Test/SaveTest", new TestMessage { TestName = "Boot", Description = "d", SupportedTargets = ["Juego", "Clima"] });
-        var stored = await Save("TestResult/SaveTestResult", new TestResultMessage
-        {
-            TestID = test.TestID, TestName = "Boot", StartedTimestamp = DateTime.UtcNow, CompletedTimestamp = DateTime.UtcNow,
-            TargetPlatform = "Clima", MeadowOSVersion = "1.0", TestRunBy = "Ann", State = "Success", Output = ["ok"]
-        });
+        var stored = await SaveResult(test, DateTime.UtcNow, "Ann");
 
         var app = RenderAt("/viewtestresults");
         app.WaitForElement("tbody button").Click();

@@ -8,13 +8,6 @@ public class ViewTestResultsTests : StandInContext
     private async Task<TestMessage> SaveTest() =>
         await Save("Test/SaveTest", new TestMessage { TestName = "Boot", Description = "d", SupportedTargets = ["Juego"] });
 
-    private Task<TestResultMessage> SaveResult(TestMessage test, DateTime started, string runBy) =>
-        Save("TestResult/SaveTestResult", new TestResultMessage
-        {
-            TestID = test.TestID, TestName = test.TestName, StartedTimestamp = started, CompletedTimestamp = started,
-            TargetPlatform = "Juego", MeadowOSVersion = "1.0", TestRunBy = runBy, State = "Success", Output = ["ok"]
-        });
-
     [Fact]
     public async Task ListsSavedResultsByPageAndSortsByColumn()
     {
