@@ -434,7 +434,7 @@ public class UpsertTestResult : ComponentBase
             return;
         }
 
-        if (testResultMessage!.State == null)
+        if (string.IsNullOrEmpty(testResultMessage!.State))
         {
             ShowError("Please select a state.");
             return;
@@ -470,13 +470,13 @@ public class UpsertTestResult : ComponentBase
     {
         if (!string.IsNullOrWhiteSpace(AddOutputValue))
         {
-            // If Output is null, this comparison is null rather than false, so nothing is added.
-            // Exact duplicates are rejected silently, and the text box keeps its value.
-            if (testResultMessage?.Output?.Any(o => o == AddOutputValue) == false)
+            // A null Output counts as no lines. Exact duplicates are rejected silently, and the
+            // text box keeps its value.
+            if (testResultMessage?.Output?.Any(o => o == AddOutputValue) != true)
             {
                 // Append returns a new sequence instead of changing the list, so Output must be
                 // reassigned for the change to show.
-                testResultMessage!.Output = testResultMessage.Output!.Append(AddOutputValue);
+                testResultMessage!.Output = (testResultMessage.Output ?? Enumerable.Empty<string>()).Append(AddOutputValue);
 
                 // The text box is cleared only after a successful add.
                 AddOutputValue = null;

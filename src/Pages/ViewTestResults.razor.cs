@@ -42,7 +42,15 @@ namespace TestRecorder.Web.Pages
 
                 // TotalCount is the whole set, not this page, so the paginator can work out the
                 // page count, e.g. 35 rows at 10 per page gives 4 pages.
-                return GridItemsProviderResult.From(response.Data.Results, response.Data.TotalCount);
+                if (response?.IsSuccessful == true && response.Data != null)
+                {
+                    return GridItemsProviderResult.From(response.Data.Results, response.Data.TotalCount);
+                }
+
+                // A failed load shows its error and leaves the grid empty.
+                var message = new NotificationMessage() { Severity = NotificationSeverity.Error, Summary = "Failed to get test results.", Detail = response?.ErrorMessage };
+                NotificationService.Notify(message);
+                return GridItemsProviderResult.From(new List<TestResultMessage>(), 0);
             };
 
             await Task.CompletedTask;

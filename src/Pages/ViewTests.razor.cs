@@ -38,7 +38,15 @@ namespace TestRecorder.Web.Pages
 
                 // TotalCount covers every test, letting the paginator count pages beyond the
                 // current one.
-                return GridItemsProviderResult.From(response.Data.Results, response.Data.TotalCount);
+                if (response?.IsSuccessful == true && response.Data != null)
+                {
+                    return GridItemsProviderResult.From(response.Data.Results, response.Data.TotalCount);
+                }
+
+                // A failed load shows its error and leaves the grid empty.
+                var message = new NotificationMessage() { Severity = NotificationSeverity.Error, Summary = "Failed to get tests.", Detail = response?.ErrorMessage };
+                NotificationService.Notify(message);
+                return GridItemsProviderResult.From(new List<TestMessage>(), 0);
             };
 
             await Task.CompletedTask;

@@ -61,9 +61,16 @@ public class ApiService : IApiService
         // An empty dictionary is passed when none is given, so the address is always built the
         // same way.
         string filterUrl = _navManager.GetUriWithQueryParameters(GetApiUrl(url), queryString ?? new Dictionary<string, object>());
-        // Unlike the POST methods, this call can throw on a non-success status, bad JSON or
-        // cancellation.
-        return await _http.GetFromJsonAsync<ResponseMessage<T>>(filterUrl, token);
+        try
+        {
+            return await _http.GetFromJsonAsync<ResponseMessage<T>>(filterUrl, token);
+        }
+        catch (Exception ex) when (!token.IsCancellationRequested)
+        {
+            // As with the POST methods, a non-success status or bad JSON becomes an unsuccessful
+            // envelope; only the caller's own cancellation still throws.
+            return new ResponseMessage<T> { IsSuccessful = false, ErrorMessage = $"An error occurred: {ex.Message}" };
+        }
     }
 
     private string GetApiUrl(string apiUrl)

@@ -7,7 +7,7 @@ namespace TestRecorder.Web.Tests;
 public class ApiServiceTests : StandInContext
 {
     [Fact]
-    public async Task PostsTurnABodyThatIsNotTheEnvelopeIntoAFailureWhileGetThrows()
+    public async Task TurnsABodyThatIsNotTheEnvelopeIntoAFailure()
     {
         var api = Services.GetRequiredService<IApiService>();
 
@@ -19,6 +19,8 @@ public class ApiServiceTests : StandInContext
         Assert.StartsWith("An error occurred: ", plain.ErrorMessage);
         Assert.False(typed.IsSuccessful);
         Assert.StartsWith("An error occurred: ", typed.ErrorMessage);
-        await Assert.ThrowsAnyAsync<Exception>(() => api.GetFromJsonAsync<TestMessage>("Test/NoSuchCall"));
+        var got = await api.GetFromJsonAsync<TestMessage>("Test/NoSuchCall");
+        Assert.False(got.IsSuccessful);
+        Assert.StartsWith("An error occurred: ", got.ErrorMessage);
     }
 }

@@ -1,3 +1,4 @@
+using System.Net;
 using System.Net.Http.Json;
 using AngleSharp.Dom;
 using Bunit;
@@ -34,6 +35,24 @@ public abstract class StandInContext : BunitContext
         JSInterop.Mode = JSRuntimeMode.Loose;
         // The backends of tests that run side by side share two cores.
         DefaultWaitTimeout = TimeSpan.FromSeconds(10);
+    }
+
+    /// <summary>
+    /// Renders a list against a backend that answers every call with a server error.
+    /// </summary>
+    protected void AssertAFailedLoadIsNotified(string uri, string notice)
+    {
+        Services.AddSingleton(new HttpClient(new ServerError()) { BaseAddress = Http.BaseAddress });
+        var app = RenderAt(uri);
+        app.WaitForAssertion(() => Assert.Contains(notice, app.Markup));
+        Assert.Contains("500", app.Markup);
+        Assert.Empty(DeleteButtons(app));
+    }
+
+    private sealed class ServerError : HttpMessageHandler
+    {
+        protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken token) =>
+            Task.FromResult(new HttpResponseMessage(HttpStatusCode.InternalServerError));
     }
 
     /// <summary>

@@ -58,6 +58,9 @@ public class UpsertTestResultTests : StandInContext
     {
         var test = await Save("Test/SaveTest", new TestMessage { TestName = "Boot", Description = "d", SupportedTargets = ["Juego", "Clima"] });
         var stored = await SaveResult(test, DateTime.UtcNow, "Ann");
+        // A record saved with no output lines loads with a null Output.
+        stored.Output = null;
+        await Save("TestResult/SaveTestResult", stored);
 
         var app = RenderAt("/viewtestresults");
         app.WaitForElement("tbody button").Click();
@@ -67,10 +70,13 @@ public class UpsertTestResultTests : StandInContext
         Assert.Equal(["", "Juego", "Clima"], app.FindAll("#TargetPlatform option").Select(o => o.GetAttribute("value")));
 
         app.Find("#TestRunBy").Change("Bob");
+        app.Find("#OutputInfo").Change("flash ok");
+        app.FindAll("button").First(b => b.TextContent == "Add Output").Click();
         app.Find("form").Submit();
 
         app.WaitForAssertion(() => Assert.EndsWith("/viewtestresults", Navigation.Uri));
         var saved = Assert.Single(await StoredResults());
         Assert.Equal((stored.ResultID, "Bob"), (saved.ResultID, saved.TestRunBy));
+        Assert.Equal(["flash ok"], saved.Output!);
     }
 }

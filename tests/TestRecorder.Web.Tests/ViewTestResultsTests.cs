@@ -32,6 +32,9 @@ public class ViewTestResultsTests : StandInContext
     }
 
     [Fact]
+    public void NotifiesAFailedLoadAndListsNothing() => AssertAFailedLoadIsNotified("/viewtestresults", "Failed to get test results.");
+
+    [Fact]
     public async Task DeletesOnlyOnYesAndNotifiesARefusal()
     {
         const string question = "Are you sure you want to delete test result?";

@@ -28,6 +28,9 @@ public class ViewTestsTests : StandInContext
     }
 
     [Fact]
+    public void NotifiesAFailedLoadAndListsNothing() => AssertAFailedLoadIsNotified("/viewtests", "Failed to get tests.");
+
+    [Fact]
     public async Task DeletesOnlyOnYesAndNotifiesARefusal()
     {
         const string question = "Are you sure you want to delete test?";
