@@ -52,21 +52,21 @@ namespace TestRecorder.Web.Pages
         protected override async Task OnInitializedAsync()
         {
             // Get the testId from the URL if available
-            Uri hp = new Uri(NavManager.Uri);
+            Uri uri = new Uri(NavManager.Uri);
 
 
             // ParseQuery returns StringValues. If testId appears more than once, ToString joins
             // the values with commas.
-            if (Microsoft.AspNetCore.WebUtilities.QueryHelpers.ParseQuery(hp.Query).TryGetValue("testId", out var result))
+            if (Microsoft.AspNetCore.WebUtilities.QueryHelpers.ParseQuery(uri.Query).TryGetValue("testId", out var testId))
             {
-                Dictionary<string, object?> ht = new Dictionary<string, object?>() { { "testId", result.ToString() } };
-                var response = await apiService.GetFromJsonAsync<TestMessage>("Test/GetTest", ht);
+                Dictionary<string, object?> queryParameters = new Dictionary<string, object?>() { { "testId", testId.ToString() } };
+                var response = await apiService.GetFromJsonAsync<TestMessage>("Test/GetTest", queryParameters);
 
                 // Both the success flag and the data are required. A missing response, a failure
                 // or null data all fall through to the error notice.
                 if (response?.IsSuccessful == true && response?.Data != null)
                 {
-                    testMessage = response?.Data;
+                    testMessage = response.Data;
                     HeaderAddEdit = "Edit";
                 }
                 else
