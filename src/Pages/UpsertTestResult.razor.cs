@@ -325,16 +325,16 @@ public class UpsertTestResult : ComponentBase
 
                     // Both ids are sent as strings. A repeated query key arrives as one
                     // comma-joined value.
-                    var resultTestResult = await apiService!.GetFromJsonAsync<TestResultMessage>("TestResult/GetTestResult", new Dictionary<string, object> {
+                    var testResultResponse = await apiService!.GetFromJsonAsync<TestResultMessage>("TestResult/GetTestResult", new Dictionary<string, object> {
                         { "testId", testId.ToString() },
                         { "resultId", resultId.ToString() }
                             });
 
-                    if (resultTestResult?.IsSuccessful == true && resultTestResult?.Data != null)
+                    if (testResultResponse?.IsSuccessful == true && testResultResponse?.Data != null)
                     {
                         // Replaces the default model, including its "now" timestamps, with the
                         // stored record.
-                        testResultMessage = resultTestResult?.Data!;
+                        testResultMessage = testResultResponse.Data;
 
                         selectedTestId = testResultMessage.TestID;
                         // Set here directly because TestChanged runs only from the dropdown's
@@ -388,7 +388,7 @@ public class UpsertTestResult : ComponentBase
             return;
         }
 
-        if (testResultMessage!.StartedTimestamp == null)
+        if (testResultMessage.StartedTimestamp == null)
         {
             ShowError("Please select a started date.");
             return;
@@ -410,31 +410,31 @@ public class UpsertTestResult : ComponentBase
 
         // The null check and the whitespace check give different messages; the empty option in the
         // dropdown may arrive as null or as "".
-        if (testResultMessage!.TargetPlatform == null)
+        if (testResultMessage.TargetPlatform == null)
         {
             ShowError("Please select a target platform.");
             return;
         }
 
-        if (string.IsNullOrWhiteSpace(testResultMessage!.TargetPlatform))
+        if (string.IsNullOrWhiteSpace(testResultMessage.TargetPlatform))
         {
             ShowError("Please enter an target platform.");
             return;
         }
 
-        if (string.IsNullOrWhiteSpace(testResultMessage!.MeadowOSVersion))
+        if (string.IsNullOrWhiteSpace(testResultMessage.MeadowOSVersion))
         {
             ShowError("Please enter an Meadow OS Version.");
             return;
         }
 
-        if (string.IsNullOrWhiteSpace(testResultMessage!.TestRunBy))
+        if (string.IsNullOrWhiteSpace(testResultMessage.TestRunBy))
         {
             ShowError("Please enter an test run by.");
             return;
         }
 
-        if (string.IsNullOrEmpty(testResultMessage!.State))
+        if (string.IsNullOrEmpty(testResultMessage.State))
         {
             ShowError("Please select a state.");
             return;
@@ -490,7 +490,7 @@ public class UpsertTestResult : ComponentBase
         // Removes every entry equal to the clicked text; because duplicates are blocked on add,
         // that is normally one line. Where is lazy, so each removal wraps the sequence again until
         // it is enumerated.
-        testResultMessage!.Output = testResultMessage?.Output?.Where(o => o != removeOutput);
+        testResultMessage.Output = testResultMessage?.Output?.Where(o => o != removeOutput);
 
         StateHasChanged();
     }
