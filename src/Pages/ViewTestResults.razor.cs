@@ -33,7 +33,7 @@ namespace TestRecorder.Web.Pages
                 {
                     { "skip", req.StartIndex },
                     { "limit", req.Count },
-                    { "sortBy", req.SortByColumn?.Title?.ToString() ?? "StartedTimestamp" },
+                    { "sortBy", req.SortByColumn?.Title ?? "StartedTimestamp" },
                     { "sortByAsc", req.SortByAscending }
                 };
 

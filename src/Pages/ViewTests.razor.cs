@@ -29,7 +29,7 @@ namespace TestRecorder.Web.Pages
                 {
                     { "skip", req.StartIndex },
                     { "limit", req.Count },
-                    { "sortBy", req.SortByColumn?.Title?.ToString() ?? "Name" },
+                    { "sortBy", req.SortByColumn?.Title ?? "Name" },
                     { "sortByAsc", req.SortByAscending }
                 };
 
